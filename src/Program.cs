@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace AESsaveConsole
+{
+    class Program
+    {
+
+        //Encrypts a string
+        protected static string Encrypt(string content, string salt, string passwd, int bits)
+        {
+            AesManaged aes = new AesManaged();
+            Rfc2898DeriveBytes rfc = new Rfc2898DeriveBytes(passwd, Encoding.UTF8.GetBytes(salt));
+            byte[] byteContent = Encoding.UTF8.GetBytes(content);
+
+            aes.BlockSize = 128;
+            aes.KeySize = bits;
+            aes.Key = rfc.GetBytes(aes.KeySize / 8);
+            aes.IV = rfc.GetBytes(aes.BlockSize / 8);
+
+            ICryptoTransform converterTo64 = aes.CreateEncryptor();
+            MemoryStream encrypted = new MemoryStream();
+            CryptoStream encryptStream = new CryptoStream(encrypted, converterTo64, CryptoStreamMode.Write);
+
+            encryptStream.Write(byteContent, 0, byteContent.Length);
+            encryptStream.FlushFinalBlock();
+            encryptStream.Close();
+
+            return Convert.ToBase64String(encrypted.ToArray());
+
+
+        }
+
+        //Decrypts a string
+        protected static string Decrypt(string card, string salt, string passwd, int bits)
+        {
+            AesManaged aes = new AesManaged();
+            Rfc2898DeriveBytes rfc = new Rfc2898DeriveBytes(passwd, Encoding.UTF8.GetBytes(salt));
+            byte[] byteContent = Convert.FromBase64String(card);
+
+            aes.BlockSize = 128;
+            aes.KeySize = bits;
+            aes.Key = rfc.GetBytes(aes.KeySize / 8);
+            aes.IV = rfc.GetBytes(aes.BlockSize / 8);
+
+            ICryptoTransform converterFromM64 = aes.CreateDecryptor();
+            MemoryStream decrypted = new MemoryStream();
+            CryptoStream decryptedStream = new CryptoStream(decrypted, converterFromM64, CryptoStreamMode.Write);
+
+            decryptedStream.Write(byteContent, 0, byteContent.Length);
+            decryptedStream.FlushFinalBlock();
+            decryptedStream.Close();
+
+            return Encoding.UTF8.GetString(decrypted.ToArray());
+
+        }
+
+        //Arguments:
+        //1. (encrypt/decrypt)
+        //2. Salt
+        //3. Passwd
+        //4. Bits
+        //5. + (String / stext)
+
+        static void Main(string[] args)
+        {
+            try
+            {
+                string ss = "";
+                for (int a = 4; !(a > args.Length - 1); a++)
+                {
+                    ss = ss + args[a] + " ";
+                }
+                if (args[0] == "encrypt")
+                {
+                    Console.WriteLine("Result: " + Encrypt(ss, args[1], args[2], int.Parse(args[3])));
+                }
+                else if (args[0] == "decrypt")
+                {
+                    Console.WriteLine("Result: " + Decrypt(ss, args[1], args[2], int.Parse(args[3])));
+                }
+            }
+            catch(Exception ex)
+            {
+                Console.WriteLine("Error: " + ex.ToString());
+            }
+        }
+    }
+}
