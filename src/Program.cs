@@ -20,9 +20,9 @@ namespace AESsaveConsole
             aes.Key = rfc.GetBytes(aes.KeySize / 8);
             aes.IV = rfc.GetBytes(aes.BlockSize / 8);
 
-            ICryptoTransform converterTo64 = aes.CreateEncryptor();
+            ICryptoTransform encryptor = aes.CreateEncryptor();
             MemoryStream encrypted = new MemoryStream();
-            CryptoStream encryptStream = new CryptoStream(encrypted, converterTo64, CryptoStreamMode.Write);
+            CryptoStream encryptStream = new CryptoStream(encrypted, encryptor, CryptoStreamMode.Write);
 
             encryptStream.Write(byteContent, 0, byteContent.Length);
             encryptStream.FlushFinalBlock();
@@ -45,9 +45,9 @@ namespace AESsaveConsole
             aes.Key = rfc.GetBytes(aes.KeySize / 8);
             aes.IV = rfc.GetBytes(aes.BlockSize / 8);
 
-            ICryptoTransform converterFromM64 = aes.CreateDecryptor();
+            ICryptoTransform decryptor = aes.CreateDecryptor();
             MemoryStream decrypted = new MemoryStream();
-            CryptoStream decryptedStream = new CryptoStream(decrypted, converterFromM64, CryptoStreamMode.Write);
+            CryptoStream decryptedStream = new CryptoStream(decrypted, decryptor, CryptoStreamMode.Write);
 
             decryptedStream.Write(byteContent, 0, byteContent.Length);
             decryptedStream.FlushFinalBlock();
