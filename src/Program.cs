@@ -34,11 +34,11 @@ namespace AESsaveConsole
         }
 
         //Decrypts a string
-        protected static string Decrypt(string card, string salt, string passwd, int bits)
+        protected static string Decrypt(string cipherText, string salt, string passwd, int bits)
         {
             AesManaged aes = new AesManaged();
             Rfc2898DeriveBytes rfc = new Rfc2898DeriveBytes(passwd, Encoding.UTF8.GetBytes(salt));
-            byte[] byteContent = Convert.FromBase64String(card);
+            byte[] byteContent = Convert.FromBase64String(cipherText);
 
             aes.BlockSize = 128;
             aes.KeySize = bits;
