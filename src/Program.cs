@@ -68,18 +68,18 @@ namespace AESsaveConsole
         {
             try
             {
-                string ss = "";
-                for (int a = 4; !(a > args.Length - 1); a++)
+                string text = "";
+                for (int a = 4; a < args.Length; a++)
                 {
-                    ss = ss + args[a] + " ";
+                    text = text + args[a] + " ";
                 }
                 if (args[0] == "encrypt")
                 {
-                    Console.WriteLine("Result: " + Encrypt(ss, args[1], args[2], int.Parse(args[3])));
+                    Console.WriteLine("Result: " + Encrypt(text, args[1], args[2], int.Parse(args[3])));
                 }
                 else if (args[0] == "decrypt")
                 {
-                    Console.WriteLine("Result: " + Decrypt(ss, args[1], args[2], int.Parse(args[3])));
+                    Console.WriteLine("Result: " + Decrypt(text, args[1], args[2], int.Parse(args[3])));
                 }
             }
             catch(Exception ex)
